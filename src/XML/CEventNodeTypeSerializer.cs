@@ -1,0 +1,68 @@
+using System;
+using System.Xml;
+using System.Xml.Schema;
+using System.Xml.Serialization;
+
+namespace DecodeUtils.XML
+{
+    /// <summary>
+    /// Wraps a CEventNodeType so that its runtime subtype survives XML. The assembly-qualified type
+    /// name goes in the "type" attribute and the object goes in a child element.
+    /// </summary>
+    public class CEventNodeTypeSerializer : IXmlSerializable
+    {
+        private CEventNodeType m_eventNodeType;
+
+        public CEventNodeTypeSerializer()
+        {
+        }
+
+        public CEventNodeTypeSerializer(CEventNodeType eventType)
+        {
+            m_eventNodeType = eventType;
+        }
+
+        public CEventNodeType EventNodeType
+        {
+            get { return m_eventNodeType; }
+        }
+
+        public XmlSchema GetSchema()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// The attribute is read before ReadStartElement moves past the wrapper element. When the
+        /// type cannot be resolved, reading falls back to the base CEventNodeType.
+        /// </summary>
+        public void ReadXml(XmlReader reader)
+        {
+            Type eventStatusType = Type.GetType(reader.GetAttribute("type"));
+
+            if (eventStatusType == null)
+            {
+                eventStatusType = typeof(CEventNodeType);
+            }
+
+            reader.ReadStartElement();
+
+            XmlSerializer serializer = new XmlSerializer(eventStatusType);
+            m_eventNodeType = (CEventNodeType)serializer.Deserialize(reader);
+
+            reader.ReadEndElement();
+        }
+
+        /// <summary>
+        /// Writes the "type" attribute ahead of the child content, then serializes the object using
+        /// its runtime type.
+        /// </summary>
+        public void WriteXml(XmlWriter writer)
+        {
+            writer.WriteAttributeString("type", m_eventNodeType.GetType().AssemblyQualifiedName);
+
+            XmlSerializer serializer = new XmlSerializer(m_eventNodeType.GetType());
+            serializer.Serialize(writer, m_eventNodeType);
+        }
+    }
+}

@@ -4,8 +4,6 @@ using System.Linq;
 using DecodeUtils.Events;
 using DecodeUtils.Enums;
 
-using MPModel.Conversions;
-
 namespace DecodeUtils
 {
     public class CCRCTools
@@ -29,7 +27,7 @@ namespace DecodeUtils
         /// <returns>CRC value in string</returns>
         public static string ComputeXor(string bytesStr)
         {
-            var bytes = CHexTools.ConvertHexStringToBytes(bytesStr);
+            var bytes = CByteTools.ConvertHexStringToBytes(bytesStr);
 
             return ComputeXor(bytes, 0, bytes.Length).ToString("X2");
         }
@@ -336,7 +334,7 @@ namespace DecodeUtils
                 throw new Exception("Unable to calculate CRC: number of digits must be even and more than 0.");
             }
 
-            var dataBytes = CHexTools.ConvertHexStringToBytes(data);
+            var dataBytes = CByteTools.ConvertHexStringToBytes(data);
 
             return ComputeCrc((int) crcType, dataBytes, dataBytes.Length, gap);
         }
@@ -345,7 +343,7 @@ namespace DecodeUtils
         {
             var crc = ComputeCrc(crcType, data, gap);
             // crc must have no gap here, so that it converts back into exactly two bytes.
-            var crcBytes = CHexTools.ConvertHexStringToBytes(crc);
+            var crcBytes = CByteTools.ConvertHexStringToBytes(crc);
 
             var firstByte = (byte)~crcBytes[0];
             var secondByte = (byte)~crcBytes[1];

@@ -680,7 +680,7 @@ namespace DecodeUtils.Events
                 case ESender.SPI_MASTER:
                 case ESender.USB_MASTER:
                 case ESender.VCD:
-                case ESender.Terminal:
+                case ESender.IFD:
                     return true;
                 default:
                     return false;

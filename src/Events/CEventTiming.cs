@@ -119,8 +119,8 @@ namespace DecodeUtils.Events
             m_timingLabel = string.Empty;
             m_timingName = string.Empty;
             m_timingStatus = string.Empty;
-            // Finalyse formats in ns, µs, ms or s only when DateUnit is Time; with this default,
-            // values print as a clock count.
+            // Finalyse formats in ns, µs, ms or s only when DateUnit is Internal, this default;
+            // in card clock, values print as a clock count.
             m_dateUnit = CConfigurationFlags.EEventDateUnit.Internal;
             m_timingsDetails = new CSerializableDictionary<string, CEventTimingDetail>();
         }
@@ -316,7 +316,7 @@ namespace DecodeUtils.Events
                 // Thresholds are strict, so exactly 1e6 ns prints as "1,000 µs". Example:
                 // 2,500,000 ns gives "2.5 ms"; 1,234,567,890 ns gives "1.235 s". Separators follow
                 // the current culture. Any other unit prints the raw value followed by " clk".
-                if (DateUnit == CConfigurationFlags.EEventDateUnit.Time)
+                if (DateUnit == CConfigurationFlags.EEventDateUnit.Internal)
                 {
                     // ns
                     if (timingDetail.TimingValue > 1e9)

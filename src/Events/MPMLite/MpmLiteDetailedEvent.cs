@@ -1,5 +1,4 @@
 using DecodeUtils.Enums;
-using MPModel.Conversions;
 using System.Collections.Generic;
 
 namespace DecodeUtils.Events.MPMLite
@@ -64,7 +63,7 @@ namespace DecodeUtils.Events.MPMLite
             int nbBytesToShow = System.Math.Min(25, anEvent.NBBytes);
             // Reads at most 25 bytes from offset 0. Example: a 40-byte event shows its first 25
             // bytes followed by "..."; a 10-byte event shows all 10 with no suffix.
-            SelectedBytes = CHexTools.ConvertBytesToHexStringWithSpaces(anEvent.ReadData(0, nbBytesToShow));
+            SelectedBytes = CByteTools.ConvertBytesToHexStringWithSpaces(anEvent.ReadData(0, nbBytesToShow));
             if ( nbBytesToShow < anEvent.NBBytes)
             {
                 SelectedBytes += "...";

@@ -263,7 +263,7 @@ namespace DecodeUtils
             if (myEvent.NBBytes - nbBytesAlreadyRead < 2)
             {
                 // Create a pseudo-node for the CRC
-                crcNode = myEvent.ValueNode.AddChild(title + ": (Incomplete)", 0);
+                crcNode = myEvent.ValueNode.AddChild(title + ": (Incomplete)", new CEventNodeType(CEventNodeType.EEventNodeTypeBase.CRC), 0);
 
                 myEvent.Status = EErrorCode.InvalidCRC;
 
@@ -303,13 +303,13 @@ namespace DecodeUtils
                     // use the same " " gap and upper-case format.
                     if ((crcFirstByte + " " + crcSecondByte).Equals(computedCrc))
                     {
-                        crcNode = myEvent.ValueNode.AddChild(title + ": OK", 0);
+                        crcNode = myEvent.ValueNode.AddChild(title + ": OK", new CEventNodeType(CEventNodeType.EEventNodeTypeBase.CRC), 0);
                         crcNode.AddChild(crcFirstByte, new CEventNodeType(CEventNodeType.EEventNodeTypeBase.HEXA), 1);
                         crcNode.AddChild(crcSecondByte, new CEventNodeType(CEventNodeType.EEventNodeTypeBase.HEXA), 1);
                     }
                     else
                     {
-                        crcNode = myEvent.ValueNode.AddChild(title + ": NOT OK", 0);
+                        crcNode = myEvent.ValueNode.AddChild(title + ": NOT OK", new CEventNodeType(CEventNodeType.EEventNodeTypeBase.CRC), 0);
                         crcNode.AddChild(crcFirstByte, new CEventNodeType(CEventNodeType.EEventNodeTypeBase.HEXA), 1);
                         crcNode.AddChild(crcSecondByte, new CEventNodeType(CEventNodeType.EEventNodeTypeBase.HEXA), 1);
                         crcNode.EventNodeStatus = new CEventNodeStatus(CEventNodeStatus.ENodeStatusBase.CRC_ERROR);

@@ -101,9 +101,9 @@ namespace DecodeUtils
 
         /// <summary>
         /// This is the copy constructor used by Clone. With a null source the options keep their
-        /// default values. FrameFilter, ErrorTrigger and FieldTrigger are copied by reference, so
-        /// the clone and the source share the same dictionary and lists, and editing their contents
-        /// affects both.
+        /// default values. FrameFilter, ErrorTrigger, FieldTrigger and DetectionFrameTrigger are copied
+        /// by reference, so the clone and the source share the same dictionary and lists, and editing
+        /// their contents affects both.
         /// </summary>
         protected CDecoderOptions(CDecoderOptions toClone)
         {
@@ -116,6 +116,7 @@ namespace DecodeUtils
             ActivateFilter = toClone.ActivateFilter;
             ActivateTrigger = toClone.ActivateTrigger;
             ActivateAfterFrame = toClone.ActivateAfterFrame;
+            SingleTrigger = toClone.SingleTrigger;
             AfterFrameTrigger = toClone.AfterFrameTrigger;
             BeforeFrameTrigger = toClone.BeforeFrameTrigger;
             TriggerCondition = toClone.TriggerCondition;
@@ -123,6 +124,7 @@ namespace DecodeUtils
             MaskTrigger = toClone.MaskTrigger;
             ErrorTrigger = toClone.ErrorTrigger;
             FieldTrigger = toClone.FieldTrigger;
+            DetectionFrameTrigger = toClone.DetectionFrameTrigger;
         }
         #endregion Constructors
     }

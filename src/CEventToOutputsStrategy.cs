@@ -123,6 +123,7 @@ namespace DecodeUtils
                     // This is a new dictionary holding the same delegates and flags. Later
                     // AddDecodedEvent calls on either strategy do not affect the other.
                     this._onDecodedEvents = new Dictionary<CEventDecodedHandler, bool>(decoderStrategy._onDecodedEvents);
+                    this.AtLeastOneCallback = _onDecodedEvents.Any(t => t.Value);
                 }
             }
         }

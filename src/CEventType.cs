@@ -115,7 +115,7 @@ namespace DecodeUtils
                 return;
             }
 
-            evtType.EventType = evtType.EventType;
+            evtType.EventType = EventType;
         }
 
         #region Dispose members

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Diagnostics;
 using System.Globalization;
 using System.Threading;
 using System.Threading.Tasks;
@@ -40,7 +41,10 @@ namespace DecodeUtils
         private BlockingCollection<WorkItem> _taskQ = new BlockingCollection<WorkItem>();
         private CancellationTokenSource _cancellationTokenSource = new CancellationTokenSource();
 
-        private volatile bool _isFinishing;
+        /// <summary>
+        /// Actions enqueued and not yet run (done, faulted or cancelled); guarded by _sync.
+        /// </summary>
+        private int _pendingCount;
         private Task[] _tasks;
 
         #endregion
@@ -62,28 +66,27 @@ namespace DecodeUtils
 
         public void WaitUntilOver(TimeSpan? timeout = null)
         {
-            // Returns at once when no item is waiting, even if a worker is still running the last
-            // one it took.
-            if (_taskQ.Count == 0)
-            {
-                return;
-            }
-
-            _isFinishing = true;
+            // Returns once every enqueued action has run, including those enqueued by running
+            // actions, or when the timeout passes. It does not report which of the two happened.
+            var watch = Stopwatch.StartNew();
             lock (_sync)
             {
-                if (timeout.HasValue)
+                while (_pendingCount > 0)
                 {
-                    // Wakes when a worker pulses after finding the queue empty, or when the
-                    // timeout passes. It does not report which of the two happened.
-                    Monitor.Wait(_sync, timeout.Value);
-                }
-                else
-                {
-                    Monitor.Wait(_sync);
+                    if (!timeout.HasValue)
+                    {
+                        Monitor.Wait(_sync);
+                        continue;
+                    }
+
+                    var timeLeft = timeout.Value - watch.Elapsed;
+                    if (timeLeft <= TimeSpan.Zero)
+                    {
+                        break;
+                    }
+                    Monitor.Wait(_sync, timeLeft);
                 }
             }
-            _isFinishing = false;
         }
 
         private Task[] CreateTasksToConsume(int count)
@@ -119,7 +122,6 @@ namespace DecodeUtils
             // No more items are accepted. Workers finish the items already queued and then leave
             // their loops. After this, EnqueueTask throws InvalidOperationException.
             _taskQ.CompleteAdding();
-            _isFinishing = true;
         }
 
         /// <summary>
@@ -133,7 +135,19 @@ namespace DecodeUtils
             var tcs = new TaskCompletionSource<object>();
             // The current token is taken at enqueue time, which decides whether a later Cancel
             // affects this item.
-            _taskQ.Add(new WorkItem(tcs, action, _cancellationTokenSource.Token));
+            lock (_sync)
+            {
+                _pendingCount++;
+            }
+            try
+            {
+                _taskQ.Add(new WorkItem(tcs, action, _cancellationTokenSource.Token));
+            }
+            catch (InvalidOperationException)
+            {
+                ActionEnded();
+                throw;
+            }
             return tcs.Task;
         }
 
@@ -186,18 +200,23 @@ namespace DecodeUtils
 
                 }
 
-                //Processing the end of file
-                if (_isFinishing && _taskQ.Count == 0)
-                {
-                    // The pulse is sent only while WaitUntilOver has set _isFinishing, and it
-                    // wakes that waiter.
-                    lock (_sync)
-                    {
-                        Monitor.Pulse(_sync);
-                    }
-                }
+                ActionEnded();
             }
 
+        }
+
+        /// <summary>
+        /// Counts one action as run and wakes the waiters once none is left.
+        /// </summary>
+        private void ActionEnded()
+        {
+            lock (_sync)
+            {
+                if (--_pendingCount == 0)
+                {
+                    Monitor.PulseAll(_sync);
+                }
+            }
         }
 
         #endregion

@@ -157,7 +157,6 @@ namespace DecodeUtils.Events
         public CEventTimingDetail(CEventTimingDetail timingDetail)
             : this()
         {
-            // TimingDetailLinkedObject is not taken from the source and stays null.
             CopyFields(timingDetail);
         }
 
@@ -197,6 +196,7 @@ namespace DecodeUtils.Events
             StandardTolerance = timingDetail.StandardTolerance;
             DeviceTolerance = timingDetail.DeviceTolerance;
             Completed = timingDetail.Completed;
+            TimingDetailLinkedObject = timingDetail.TimingDetailLinkedObject;
         }
         #endregion
     }

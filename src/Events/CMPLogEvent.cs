@@ -65,8 +65,7 @@ namespace DecodeUtils.Events
         public virtual CMPLogEvent Clone()
         {
             // Each property is assigned from this instance and nothing is cloned, so
-            // reference-typed values are shared with the original. Initializers run in written
-            // order, so the Xml setters run after the properties they mirror.
+            // reference-typed values are shared with the original.
             CMPLogEvent clone = new CMPLogEvent
             {
                 DateUnit = DateUnit,
@@ -89,10 +88,7 @@ namespace DecodeUtils.Events
                 ShortTitle = ShortTitle,
                 ShowInViewerFilter = ShowInViewerFilter,
                 Status = Status,
-                ValueBytes = ValueBytes,
-                XmlEventTiming = XmlEventTiming,
-                XmlEventType = XmlEventType,
-                XmlLinkedObject = XmlLinkedObject
+                ValueBytes = ValueBytes
             };
 
             return clone;

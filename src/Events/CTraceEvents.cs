@@ -163,8 +163,9 @@ namespace DecodeUtils.Events
                 // EventsDecodedList in the source throws ArgumentNullException.
                 EventsDecodedList = new Dictionary<EProtocol, List<CEventBase>>(traceEvents.EventsDecodedList);
                 TraceType = traceEvents.TraceType;
-                // ConfigurationFlags and DataRateType are not copied and keep their defaults.
                 TypeOfDevice = traceEvents.TypeOfDevice;
+                ConfigurationFlags = traceEvents.ConfigurationFlags;
+                DataRateType = traceEvents.DataRateType;
             }
             else
             {

@@ -13,9 +13,11 @@ namespace MPModel.Enums
     }
 
     /// <summary>
-    /// Kind of log a timing detail is linked to; no member is named by DecodeUtils.
+    /// Kind of log a timing detail is linked to. No member is named by DecodeUtils; the default one
+    /// lets XmlSerializer write a new CEventTimingDetailLinkedObject.
     /// </summary>
     public enum ELogType
     {
+        Unknown
     }
 }

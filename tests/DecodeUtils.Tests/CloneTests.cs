@@ -6,21 +6,6 @@ using Xunit;
 
 namespace DecodeUtils.Tests
 {
-    /// <summary>
-    /// The caller's part: a filter that shows reader frames only.
-    /// </summary>
-    public class CReaderFilter : FilterAndTrigger
-    {
-        public CReaderFilter(CDecoderOptions options) : base(options)
-        {
-        }
-
-        protected override bool CompareEvenType(CEvent eventBase)
-        {
-            return eventBase.IsTerminal();
-        }
-    }
-
     public class CloneTests
     {
         [Fact]

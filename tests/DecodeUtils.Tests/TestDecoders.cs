@@ -83,6 +83,21 @@ namespace DecodeUtils.Tests
     }
 
     /// <summary>
+    /// The caller's part: a filter that shows reader frames only.
+    /// </summary>
+    public class CReaderFilter : FilterAndTrigger
+    {
+        public CReaderFilter(CDecoderOptions options) : base(options)
+        {
+        }
+
+        protected override bool CompareEvenType(CEvent eventBase)
+        {
+            return eventBase.IsTerminal();
+        }
+    }
+
+    /// <summary>
     /// The caller's part: a timing with the serialization constructor BinaryFormatter needs.
     /// </summary>
     [Serializable]

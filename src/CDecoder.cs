@@ -447,6 +447,7 @@ namespace DecodeUtils
                     catch
                     {
                     }
+                    _cacheFileStream = null;
 
                 }
 
@@ -472,6 +473,7 @@ namespace DecodeUtils
         /// </summary>
         public void Clear()
         {
+            _decoderOutputList.ForEach(output => output.ParentDecoder = null);
             _decoderOutputList.Clear();
         }
 
@@ -1102,6 +1104,10 @@ namespace DecodeUtils
         public virtual void SetCacheFile(string fName)
         {
             CacheFileName = MPCacheUtils.CacheFactory.MPCacheFactory.ContainerNameFromMplogName(fName);
+            _lstBlockPositions = new List<long>();
+            _lstBlockDates = new List<double>();
+            _evtDateMin = System.Double.MaxValue;
+            _evtDateMax = System.Double.MinValue;
     
 
             foreach (var dec in _decoderOutputList)

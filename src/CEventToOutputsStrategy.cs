@@ -77,8 +77,7 @@ namespace DecodeUtils
         {
             // Handlers count as the same when their Method matches, whatever their target. A
             // second delegate for the same method on another instance only updates the flag of the
-            // first one registered and is never called itself. A null handler throws
-            // NullReferenceException here.
+            // first one registered and is never called itself. A null handler throws here.
             if (_onDecodedEvents.Any(p => p.Key.Method == handler.Method))
             {
                 var oldKey = _onDecodedEvents.FirstOrDefault(p => p.Key.Method == handler.Method).Key;
@@ -106,9 +105,12 @@ namespace DecodeUtils
             : this()
         {
             this._preventSendEventsToOutput = preventSendEventsToOutput;
-            // The handler is registered through AddDecodedEvent, so AtLeastOneCallback is set as
-            // well.
-            AddDecodedEvent(eventDecodedHandler, showDecodedEvent);
+            // The handler, if any, is registered through AddDecodedEvent, so AtLeastOneCallback is
+            // set as well.
+            if (eventDecodedHandler != null)
+            {
+                AddDecodedEvent(eventDecodedHandler, showDecodedEvent);
+            }
         }
 
         public CEventToOutputsStrategy(CEventToOutputsStrategy decoderStrategy)

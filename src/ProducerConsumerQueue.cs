@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Concurrent;
-using System.Diagnostics;
 using System.Globalization;
 using System.Threading;
 using System.Threading.Tasks;
@@ -68,23 +67,10 @@ namespace DecodeUtils
         {
             // Returns once every enqueued action has run, including those enqueued by running
             // actions, or when the timeout passes. It does not report which of the two happened.
-            var watch = Stopwatch.StartNew();
             lock (_sync)
             {
-                while (_pendingCount > 0)
+                while (_pendingCount > 0 && Monitor.Wait(_sync, timeout ?? Timeout.InfiniteTimeSpan))
                 {
-                    if (!timeout.HasValue)
-                    {
-                        Monitor.Wait(_sync);
-                        continue;
-                    }
-
-                    var timeLeft = timeout.Value - watch.Elapsed;
-                    if (timeLeft <= TimeSpan.Zero)
-                    {
-                        break;
-                    }
-                    Monitor.Wait(_sync, timeLeft);
                 }
             }
         }
@@ -133,20 +119,12 @@ namespace DecodeUtils
         public Task EnqueueTask(Action action)
         {
             var tcs = new TaskCompletionSource<object>();
-            // The current token is taken at enqueue time, which decides whether a later Cancel
-            // affects this item.
             lock (_sync)
             {
-                _pendingCount++;
-            }
-            try
-            {
+                // The current token is taken at enqueue time, which decides whether a later Cancel
+                // affects this item.
                 _taskQ.Add(new WorkItem(tcs, action, _cancellationTokenSource.Token));
-            }
-            catch (InvalidOperationException)
-            {
-                ActionEnded();
-                throw;
+                _pendingCount++;
             }
             return tcs.Task;
         }
@@ -200,23 +178,16 @@ namespace DecodeUtils
 
                 }
 
-                ActionEnded();
-            }
-
-        }
-
-        /// <summary>
-        /// Counts one action as run and wakes the waiters once none is left.
-        /// </summary>
-        private void ActionEnded()
-        {
-            lock (_sync)
-            {
-                if (--_pendingCount == 0)
+                // One action less is pending; the waiters wake once none is left.
+                lock (_sync)
                 {
-                    Monitor.PulseAll(_sync);
+                    if (--_pendingCount == 0)
+                    {
+                        Monitor.PulseAll(_sync);
+                    }
                 }
             }
+
         }
 
         #endregion

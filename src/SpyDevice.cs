@@ -68,10 +68,10 @@ namespace DecodeUtils
 
             // Fewer than five tokens is valid only for an "M07..." id, e.g. "M0712345678" gives
             // serial "M07.12.34.5678" and device type MP007. Such an id needs at least 7
-            // characters, or Substring throws.
+            // characters; a shorter one is traced as invalid.
             if (splitted.Length < 5)
             {
-                if (splitted.Length > 0 && splitted[0].StartsWith("M07"))
+                if (splitted.Length > 0 && splitted[0].StartsWith("M07") && splitted[0].Length >= 7)
                 {
                     SerialNumber = string.Format("{0}.{1}.{2}.{3}",
                                                  splitted[0].Substring(0, 3),

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using DecodeUtils.DecStateMng;
 using DecodeUtils.Events;
@@ -5,9 +6,14 @@ using Xunit;
 
 namespace DecodeUtils.Tests
 {
-    public class CacheTests
+    public class CacheTests : IDisposable
     {
         private readonly CFolderCacheContainer _container = new CFolderCacheContainer();
+
+        public void Dispose()
+        {
+            _container.Dispose();
+        }
 
         private static CTestDecoder Tree(EDecoderModes modes, out CTestDecoder child)
         {
@@ -33,10 +39,10 @@ namespace DecodeUtils.Tests
             return root;
         }
 
-        private CTestDecoder Replay(float percentFrom, out CTestDecoder child)
+        private CTestDecoder Replay(float percentFrom, out CTestDecoder child, CFolderCacheContainer container = null)
         {
             var root = Tree(EDecoderModes.ModeFromCache | EDecoderModes.ModeToOutput, out child);
-            root.SetCacheManager(_container);
+            root.SetCacheManager(container ?? _container);
             root.SetSegmentFromTo(percentFrom, 100);
             root.LoadCacheData();
             root.WaitTree();
@@ -68,12 +74,35 @@ namespace DecodeUtils.Tests
         }
 
         [Fact]
-        public void AbortInModeToCacheRemovesTheCacheKey()
+        public void ASecondCacheFileOfTheSameTreeGetsItsOwnIndex()
+        {
+            var root = SaveTrace(out _);
+            root.CloseCacheStream();
+            var second = new CFolderCacheContainer();
+            root.InitBase();
+            root.InitDecoder(false);
+            root.SetCacheManager(second);
+            root.SetCacheFile("second.mplog");
+            root.Decode(new List<CTraceEvents> { Frames.Trace(Frames.Dated(100, 110), Frames.Dated(120, 130)) });
+            root.WaitTree();
+            root.CloseCacheStream();
+
+            var replay = Replay(50, out var child, second);
+
+            Assert.Equal(new[] { 120.0, 130 }, child.ReceivedDates());
+            Assert.Equal(100, replay.CacheGetMinEvtDate());
+            Assert.Equal(130, replay.CacheGetMaxEvtDate());
+            second.Dispose();
+        }
+
+        [Fact]
+        public void AbortInModeToCacheRemovesTheCacheKey_ThenCloseCacheStreamDoesNotThrow()
         {
             var root = SaveTrace(out _);
             Assert.True(_container.ContainsKey("__Root"));
 
             root.Abort();
+            root.CloseCacheStream();
 
             Assert.False(_container.ContainsKey("__Root"));
         }

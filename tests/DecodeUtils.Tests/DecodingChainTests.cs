@@ -125,10 +125,17 @@ namespace DecodeUtils.Tests
             Assert.Empty(root.ReceivedEvents);
         }
 
-        [Fact]
-        public void PreventDecoderToSendEventsToOutputKeepsBlocksFromTheChildren()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void PreventDecoderToSendEventsToOutputKeepsBlocksFromTheChildren(bool withStrategy)
         {
-            var root = new CTestDecoder("Root") { PreventDecoderToSendEventsToOutput = true };
+            var root = new CTestDecoder("Root");
+            if (!withStrategy)
+            {
+                root.EventToOutputStrategy = null;
+            }
+            root.PreventDecoderToSendEventsToOutput = true;
             var child = new CTestDecoder("Child");
             Chain(root, child);
 
@@ -167,6 +174,9 @@ namespace DecodeUtils.Tests
             Assert.Equal(new[] { first }, root.ChildrenNodes);
             root.Clear();
             Assert.Empty(root.GetOutputNames());
+            Assert.Null(first.ParentNode);
+            Assert.Equal(string.Empty, first.ParentDecoderName);
+            Assert.True(first.IsRootNode);
         }
 
         [Fact]

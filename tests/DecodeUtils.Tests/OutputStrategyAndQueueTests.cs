@@ -118,8 +118,8 @@ namespace DecodeUtils.Tests
             queue.WaitUntilOver(TimeSpan.FromMilliseconds(100));
             Assert.False(blocked.IsCompleted);
 
-            gate.Set();
-            queue.WaitUntilOver();
+            Task.Delay(200).ContinueWith(t => gate.Set());
+            queue.WaitUntilOver(Timeout.InfiniteTimeSpan);
             Assert.True(blocked.IsCompleted);
         }
 

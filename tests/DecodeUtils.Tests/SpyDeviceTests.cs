@@ -65,9 +65,13 @@ namespace DecodeUtils.Tests
             {
                 var badMachine = new SpyDevice("XYZ", "6B", false);
                 var badModule = new SpyDevice("MP 300 X Y 01", "ZZ 1 1.0", false);
+                var shortM07 = new SpyDevice("M0712", "1 1 1.0", false);
                 listener.Flush();
 
                 Assert.Null(badMachine.SerialNumber);
+                Assert.Null(shortM07.SerialNumber);
+                Assert.Equal(EMimeviaDeviceType.Unknown, shortM07.MimeviaDeviceType);
+                Assert.Contains("\"M0712\" is not recognized as a valid machine id", trace.ToString());
                 Assert.Equal(EMimeviaDeviceType.Unknown, badModule.MimeviaDeviceType);
                 Assert.Contains("\"XYZ\" is not recognized as a valid machine id", trace.ToString());
                 Assert.Contains("\"ZZ 1 1.0\" is not recognized as a valid module id", trace.ToString());

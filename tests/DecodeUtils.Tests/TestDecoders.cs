@@ -155,9 +155,9 @@ namespace DecodeUtils.Tests
     }
 
     /// <summary>
-    /// The caller's part: a cache container over a folder, a file a key.
+    /// The caller's part: a cache container over a folder, a file a key; Dispose removes the folder.
     /// </summary>
-    public class CFolderCacheContainer : ICacheContainerManager
+    public class CFolderCacheContainer : ICacheContainerManager, IDisposable
     {
         private readonly string _folder = Directory.CreateTempSubdirectory("decodeutils").FullName;
 
@@ -174,6 +174,11 @@ namespace DecodeUtils.Tests
         public bool ContainsKey(string key)
         {
             return File.Exists(Path.Combine(_folder, key));
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_folder, true);
         }
     }
 

@@ -341,14 +341,13 @@ namespace DecodeUtils
 
         public static string ComputeCrcInverted(ECrcType crcType, string data, string gap = "")
         {
-            var crc = ComputeCrc(crcType, data, gap);
-            // crc must have no gap here, so that it converts back into exactly two bytes.
+            var crc = ComputeCrc(crcType, data, "");
             var crcBytes = CByteTools.ConvertHexStringToBytes(crc);
 
             var firstByte = (byte)~crcBytes[0];
             var secondByte = (byte)~crcBytes[1];
 
-            return firstByte.ToString("X2") + secondByte.ToString("X2");
+            return firstByte.ToString("X2") + gap + secondByte.ToString("X2");
         }
 
         /// <summary>

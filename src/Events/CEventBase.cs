@@ -240,6 +240,8 @@ namespace DecodeUtils.Events
             this.DecoderName = ceventBase.DecoderName;
             this.HasCRC = ceventBase.HasCRC;
             this.EventShouldNotBeDisplayed = ceventBase.EventShouldNotBeDisplayed;
+            this.ProtocolName = ceventBase.ProtocolName;
+            this.ShortTitle = ceventBase.ShortTitle;
 
             if (ceventBase.LinkedObject != null)
                 this.LinkedObject = ceventBase.LinkedObject.Clone();
@@ -449,10 +451,9 @@ namespace DecodeUtils.Events
 
             if (node != null)
             {
-                if (node.EventNodeStatus != null)
+                if (node.EventNodeStatus != null && node.EventNodeStatus.Equals(eventStatusName))
                 {
-                    if (node.EventNodeStatus.Equals(eventStatusName))
-                        result = node.EventNodeStatus.StatusDescription;
+                    result = node.EventNodeStatus.StatusDescription;
                 }
                 else if (node.Nodes != null && node.Nodes.Count > 0)
                 {
@@ -474,7 +475,7 @@ namespace DecodeUtils.Events
         /// All differences returned are relatives to the ee format.
         /// if the string limited by *, for ex: *AABB*,
         /// then we have to start searching the string in the middle of the data,
-        /// for ex if my data --> is AA11BBAA then the return value is 0.
+        /// for ex if my data --> is 11AABBAA then the return value is 0.
         /// Same if the * is put at the end of the data, for ex if my data --> is AABB11
         /// the return code is 0
         /// </summary>
@@ -508,7 +509,7 @@ namespace DecodeUtils.Events
         /// All differences returned are relatives to the ee format.
         /// if the string limited by *, for ex: *AABB*,
         /// then we have to start searching the string in the middle of the data,
-        /// for ex if my data --> is AA11BBAA then the return value is 0.
+        /// for ex if my data --> is 11AABBAA then the return value is 0.
         /// Same if the * is put at the end of the data, for ex if my data --> is AABB11
         /// the return code is 0
         /// </summary>
@@ -549,6 +550,8 @@ namespace DecodeUtils.Events
                             if (((tmpBuffer[index] & mask[j]) != (byteToCompare[j] & mask[j])))
                             {
                                 isTheSame = false;
+                                index -= cpt;
+                                j = 0;
                                 cpt = 0;
                             }
                             else
@@ -562,6 +565,8 @@ namespace DecodeUtils.Events
                         else if (tmpBuffer[index] != byteToCompare[j])
                         {
                             isTheSame = false;
+                            index -= cpt;
+                            j = 0;
                             cpt = 0;
                         }
                         else

@@ -57,6 +57,7 @@ namespace DecodeUtils.Events
             this.ModuleIdentifier = ceventBlock.ModuleIdentifier;
             this.CardEmulation = ceventBlock.CardEmulation;
             this.Thresholds = ceventBlock.Thresholds;
+            this.LineName = ceventBlock.LineName;
         }
 
         /// <summary>

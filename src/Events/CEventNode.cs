@@ -284,7 +284,8 @@ namespace DecodeUtils.Events
         public string GetErrorIfExists(string statusName)
         {
             var result = string.Empty;
-            if (this.EventNodeStatus == null || string.IsNullOrEmpty(this.EventNodeStatus.StatusDescription))
+            var hasStatus = this.EventNodeStatus != null && !string.IsNullOrEmpty(this.EventNodeStatus.StatusDescription);
+            if (!hasStatus || !this.EventNodeStatus.StatusName.Equals(statusName))
             {
                 if (this.Nodes != null && this.Nodes.Count > 0)
                 {
@@ -299,7 +300,10 @@ namespace DecodeUtils.Events
                         result = node.GetErrorIfExists(statusName);
                         if (result != string.Empty)
                         {
-                            this.EventNodeStatus = node.EventNodeStatus;
+                            if (!hasStatus)
+                            {
+                                this.EventNodeStatus = node.EventNodeStatus;
+                            }
                             break;
                         }
                     }

@@ -88,7 +88,9 @@ namespace DecodeUtils.Tests
         {
             var frame = Frames.Frame(ESender.PICC_A, "04AB12CD", 7);
             frame.ValueNode.AddChild("UID", 4);
-            var block = new CEventBlock { NumberOfBlock = 3, DecoderName = "Root", EventList = new List<CEventBase> { frame } };
+            frame.ProtocolName = "ISO 14443";
+            frame.ShortTitle = "REQA";
+            var block = new CEventBlock { NumberOfBlock = 3, DecoderName = "Root", LineName = "Line 1", EventList = new List<CEventBase> { frame } };
 
             var blockClone = block.Clone();
             var whole = new CEvent(frame);
@@ -98,6 +100,9 @@ namespace DecodeUtils.Tests
             Assert.Same(frame, Assert.Single(blockClone.EventList));
             Assert.Equal(3, blockClone.NumberOfBlock);
             Assert.Equal("Root", blockClone.DecoderName);
+            Assert.Equal("Line 1", blockClone.LineName);
+            Assert.Equal("ISO 14443", whole.ProtocolName);
+            Assert.Equal("REQA", part.ShortTitle);
             Assert.Equal("04AB12CD", whole.GetBytesString());
             Assert.Equal(frame.ToString(), whole.ToString());
             Assert.Equal("AB12", part.GetBytesString());

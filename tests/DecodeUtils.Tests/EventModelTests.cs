@@ -35,6 +35,9 @@ namespace DecodeUtils.Tests
             Assert.Equal(-1, frame.CompareBytes("0102FF", "FFFFFF", false));
             Assert.Equal(0, frame.CompareBytes("*0304*", null, true));
             Assert.Equal(-1, frame.CompareBytes("*0305*", null, true));
+            // The search starts again after a partial match.
+            Assert.Equal(0, Frames.Frame(ESender.PCD_A, "1193937022").CompareBytes("*9370*", null, true));
+            Assert.Equal(0, Frames.Frame(ESender.PCD_A, "AAAABB").CompareBytes("*AABB*", "FFFF", true));
             // Without the CRC only the first three bytes are compared.
             Assert.Equal(0, frame.CompareBytes("010203FFFF", null, false));
             Assert.Equal(-1, frame.CompareBytes("010203FFFF", null, true));
@@ -74,6 +77,19 @@ namespace DecodeUtils.Tests
             frame.EventTiming = timing;
             Assert.Same(fdt, frame.FindTiming("FDT"));
             Assert.Equal(new[] { fdt }, frame.FindAllTimings("FDT"));
+        }
+
+        [Fact]
+        public void StatusSearchLooksUnderANodeThatCarriesAnotherStatus()
+        {
+            var frame = Frames.Frame(ESender.PCD_A, "500057CE");
+            CFrameTools.AddErrorCEventNodeToValueNode(frame.ValueNode, CEventNodeStatus.BIT_RATE_ERROR, "Bit rate");
+            CCRCTools.AddCrc(frame, CCRCTools.ECrcType.CrcTypeA, 0);
+            var crcError = frame.ValueNode.Nodes[1].EventNodeStatus.StatusDescription;
+
+            Assert.Equal(crcError, frame.GetEventStatusLabel(CEventNodeStatus.CRC_ERROR));
+            Assert.Equal(crcError, frame.ValueNode.GetErrorIfExists(CEventNodeStatus.CRC_ERROR));
+            Assert.Equal("Bit rate", frame.ValueNode.GetErrorIfExists(CEventNodeStatus.BIT_RATE_ERROR));
         }
 
         [Fact]

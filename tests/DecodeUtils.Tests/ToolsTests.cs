@@ -24,7 +24,7 @@ namespace DecodeUtils.Tests
             // FeliCa sends the high byte first.
             Assert.Equal("31C3", CCRCTools.ComputeCrc(CCRCTools.ECrcType.CrcTypeF, CheckData));
             Assert.Equal("57-CD", CCRCTools.ComputeCrc(1, new byte[] { 0x50, 0x00 }, 2, "-"));
-            Assert.Equal("5FE1", CCRCTools.ComputeCrcInverted(CCRCTools.ECrcType.CrcTypeA, "0000"));
+            Assert.Equal("5F E1", CCRCTools.ComputeCrcInverted(CCRCTools.ECrcType.CrcTypeA, "0000", " "));
             Assert.Throws<Exception>(() => CCRCTools.ComputeCrc(CCRCTools.ECrcType.CrcTypeA, "500"));
             Assert.Throws<Exception>(() => CCRCTools.ComputeCrc(CCRCTools.ECrcType.CrcTypeA, ""));
         }
@@ -203,6 +203,9 @@ namespace DecodeUtils.Tests
         {
             Assert.Equal("US", Iso3166CountryCode.GetCountryFromNumericCode("840").TwoLettersCode);
             Assert.Equal("France", Iso3166CountryCode.GetCountryFromNumericCode("00250").CountryName);
+            Assert.Equal("DEU", Iso3166CountryCode.GetCountryFromNumericCode("276").ThreeLettersCode);
+            Assert.Equal("AU", Iso3166CountryCode.GetCountryFromNumericCode("036").TwoLettersCode);
+            Assert.Equal("Peru", Iso3166CountryCode.GetCountryFromNumericCode("604").CountryName);
             Assert.Null(Iso3166CountryCode.GetCountryFromNumericCode("4"));
             Assert.Null(Iso3166CountryCode.GetCountryFromNumericCode(" "));
             Assert.Equal("EUR", Iso4217CurrencyCode.GetCurrencyFromNumericCode("978").LetterCode);

@@ -88,7 +88,7 @@ namespace DecodeUtils.Events
                 ShortTitle = ShortTitle,
                 ShowInViewerFilter = ShowInViewerFilter,
                 Status = Status,
-                ValueBytes = ValueBytes
+                ValueBytes = ValueBytes,
             };
 
             return clone;

@@ -63,27 +63,14 @@ namespace MPCacheUtils.SerUtils
             return Write(stream, BitConverter.GetBytes(value));
         }
 
-        /// <summary>
-        /// Writes the count, then the items in order; returns the bytes written.
-        /// </summary>
         public static long CacheWriteListLongForward(List<long> values, Stream stream)
         {
-            long size = Write(stream, BitConverter.GetBytes(values.Count));
-            foreach (var value in values)
-            {
-                size += CacheWriteLong(value, stream);
-            }
-            return size;
+            return WriteList(values, stream, CacheWriteLong);
         }
 
         public static long CacheWriteListDoubleForward(List<double> values, Stream stream)
         {
-            long size = Write(stream, BitConverter.GetBytes(values.Count));
-            foreach (var value in values)
-            {
-                size += CacheWriteDouble(value, stream);
-            }
-            return size;
+            return WriteList(values, stream, CacheWriteDouble);
         }
 
         public static long CacheReadLong(Stream stream)
@@ -98,22 +85,34 @@ namespace MPCacheUtils.SerUtils
 
         public static List<long> CacheReadListLong(Stream stream)
         {
-            int count = BitConverter.ToInt32(Read(stream, 4), 0);
-            var values = new List<long>(count);
-            for (int i = 0; i < count; i++)
-            {
-                values.Add(CacheReadLong(stream));
-            }
-            return values;
+            return ReadList(stream, CacheReadLong);
         }
 
         public static List<double> CacheReadListDoubleForward(Stream stream)
         {
+            return ReadList(stream, CacheReadDouble);
+        }
+
+        /// <summary>
+        /// Writes the count, then the items in order; returns the bytes written.
+        /// </summary>
+        private static long WriteList<T>(List<T> values, Stream stream, Func<T, Stream, long> write)
+        {
+            long size = Write(stream, BitConverter.GetBytes(values.Count));
+            foreach (var value in values)
+            {
+                size += write(value, stream);
+            }
+            return size;
+        }
+
+        private static List<T> ReadList<T>(Stream stream, Func<Stream, T> read)
+        {
             int count = BitConverter.ToInt32(Read(stream, 4), 0);
-            var values = new List<double>(count);
+            var values = new List<T>(count);
             for (int i = 0; i < count; i++)
             {
-                values.Add(CacheReadDouble(stream));
+                values.Add(read(stream));
             }
             return values;
         }

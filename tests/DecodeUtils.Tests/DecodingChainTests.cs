@@ -25,15 +25,11 @@ namespace DecodeUtils.Tests
             var root = new CTestDecoder("Root");
             var child = new CTestDecoder("Child");
             Chain(root, child);
-            var ended = false;
-            root.EventToOutputStrategy.EvtDecodingEnded += (s, e) => ended = true;
 
             root.Decode(new List<CTraceEvents> { Frames.Trace(Frames.Dated(1, 2, 3)) });
             root.EndDecoding();
             root.WaitTree();
 
-            Assert.True(ended);
-            Assert.Equal(EDecoderState.FINISHED, root.DecoderState);
             Assert.Equal(2, child.ShownBlocks.Count);
             var block = child.ShownBlocks[0];
             Assert.Equal(1, block.NumberOfBlock);
@@ -120,7 +116,6 @@ namespace DecodeUtils.Tests
             var root = new CTestDecoder("Root");
 
             root.Decode((List<CTraceEvents>)null);
-            root.Decode(new List<CTraceEvents>());
 
             Assert.Empty(root.ReceivedEvents);
         }

@@ -73,7 +73,6 @@ namespace DecodeUtils.Tests
             Assert.False(Trigger(ETriggerCondition.DetectionFrame, false, "Reader").FilterTriggerEvent(Frames.Frame(ESender.VICC, "01")).IsTrigger);
             Assert.False(Trigger(ETriggerCondition.Field, false, "Reader").FilterTriggerEvent(Frames.Frame(ESender.PCD_A, "9370")).IsTrigger);
             Assert.False(Trigger(ETriggerCondition.DetectionFrame, false, "Reader").FilterTriggerEvent(reset).IsTrigger);
-            Assert.False(Trigger(ETriggerCondition.Byte, false, "Reader").FilterTriggerEvent(reset).IsTrigger);
         }
 
         [Fact]

@@ -142,7 +142,6 @@ namespace DecodeUtils.Tests
             queue.Dispose();
             Action enqueue = () => queue.EnqueueTask(() => { });
             Assert.Throws<InvalidOperationException>(enqueue);
-            queue.WaitUntilOver();
         }
     }
 }

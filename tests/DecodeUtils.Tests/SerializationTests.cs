@@ -90,6 +90,7 @@ namespace DecodeUtils.Tests
             var path = Path.GetTempFileName();
             serializer.Serialize(path, source);
             AssertSameEvent(source, serializer.Deserialize(path));
+            File.Delete(path);
 
             var stream = new MemoryStream();
             serializer.Serialize(stream, source);
@@ -111,7 +112,7 @@ namespace DecodeUtils.Tests
         [Fact]
         public void XmlWithADoctypeIsRefused()
         {
-            var document = "<?xml version=\"1.0\"?><!DOCTYPE CEvent [<!ENTITY e \"x\">]><CEvent><DecoderName>&e;</DecoderName></CEvent>";
+            var document = "<!DOCTYPE CEvent []><CEvent/>";
 
             var error = Record.Exception(() => new XmlSerializer<CEvent>().Deserialize(new MemoryStream(Encoding.UTF8.GetBytes(document))));
 

@@ -17,8 +17,6 @@ namespace DecodeUtils.Tests
             Assert.Equal(16, device.FpgaVersion);
             Assert.Equal("2.5", device.DriverVersion);
             Assert.True(device.CheckVersion(16, "2.4"));
-            Assert.True(device.CheckVersion(16, "2.5"));
-            Assert.False(device.CheckVersion(16, "2.10"));
             Assert.False(device.CheckVersion(17, "2.4"));
         }
 

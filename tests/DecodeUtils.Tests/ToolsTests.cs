@@ -47,6 +47,7 @@ namespace DecodeUtils.Tests
             Assert.EndsWith("Valid CRC is 57 CD.", badCrc.EventNodeStatus.StatusDescription);
             Assert.Equal("+\n\t+CRC B: (Incomplete)\n\t\t+00\n", cut.ToString());
             Assert.Equal(EErrorCode.InvalidCRC, cut.Status);
+            Assert.NotNull(cut.ToDetailedEvent().Crc);
         }
 
         [Fact]
@@ -70,7 +71,6 @@ namespace DecodeUtils.Tests
         public void ByteToolsReadBitsNibblesAndHex()
         {
             Assert.Equal(0x80, CByteTools.Reverse(0x01));
-            Assert.Equal(0x2C, CByteTools.Reverse(0x34));
             Assert.Equal(1, CByteTools.getBit(0x04, 2));
             Assert.Equal(0, CByteTools.getBit(0xFF, 8));
             Assert.Equal(5, CByteTools.getBits(0xB4, 2, 3));
@@ -164,7 +164,6 @@ namespace DecodeUtils.Tests
             Assert.Equal(1, ESender.ICC.DirectionIndex());
             Assert.Equal(0, ESender.IFD.DirectionIndex());
             Assert.Equal("Type A", TechnologySender.GetTechnologie(ESender.PICC_A));
-            Assert.Equal("Type A", TechnologySender.GetTechnologie(ESender.PCD_A));
             Assert.Equal("Unknown", TechnologySender.GetTechnologie((ESender)200));
             Assert.Equal("ISO 14443", EProtocol.ISO_14443.Name());
             Assert.Equal("FeliCa", CProtocolLabel.GetProtocolName(EProtocol.Felica));

@@ -78,7 +78,7 @@ namespace DecodeUtils.Tests
         {
             var root = SaveTrace(out _);
             root.CloseCacheStream();
-            var second = new CFolderCacheContainer();
+            using var second = new CFolderCacheContainer();
             root.InitBase();
             root.InitDecoder(false);
             root.SetCacheManager(second);
@@ -92,7 +92,6 @@ namespace DecodeUtils.Tests
             Assert.Equal(new[] { 120.0, 130 }, child.ReceivedDates());
             Assert.Equal(100, replay.CacheGetMinEvtDate());
             Assert.Equal(130, replay.CacheGetMaxEvtDate());
-            second.Dispose();
         }
 
         [Fact]

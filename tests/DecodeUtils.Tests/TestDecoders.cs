@@ -45,7 +45,10 @@ namespace DecodeUtils.Tests
             {
                 throw new InvalidOperationException("bad frame");
             }
-            CacheAnalyzeBlock(eventBlock);
+            if (DecoderMode.HasFlag(DecodeUtils.DecStateMng.EDecoderModes.ModeToCache))
+            {
+                CacheAnalyzeBlock(eventBlock);
+            }
             var decoded = new CEventBlock { BlockType = OutputType };
             decoded.EventList.AddRange(eventBlock.EventList);
             return decoded;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using DecodeUtils.DecStateMng;
 using DecodeUtils.Enums;
@@ -16,7 +17,7 @@ namespace DecodeUtils
     public abstract class CDecoder : IDecoder<CDecoder>, IDisposable, ITreeNode<CDecoder>, ITreeNode, ICloneable<CDecoder>
     {
         private static ECacheSaveMode _cacheSaveMode = ECacheSaveMode.SendToOutputs;
-        private readonly BinaryFormatter _cacheFormatter = new BinaryFormatter();
+        private readonly BinaryFormatter _cacheFormatter = new BinaryFormatter { Binder = new CCacheBinder() };
         private readonly List<CDecoder> _decoderOutputList;
         private bool _continuousFlow;
         private DecodeUtils.DecStateMng.EDecoderModes _decoderMode = DecodeUtils.DecStateMng.EDecoderModes.ModeFromInput | DecodeUtils.DecStateMng.EDecoderModes.ModeToOutput | DecodeUtils.DecStateMng.EDecoderModes.ModeToViewer;
@@ -473,7 +474,7 @@ namespace DecodeUtils
         /// </summary>
         public void Clear()
         {
-            _decoderOutputList.ForEach(output => output.ParentDecoder = null);
+            _decoderOutputList.ForEach(output => { output.ParentDecoder = null; output._depth = null; });
             _decoderOutputList.Clear();
         }
 
@@ -487,6 +488,7 @@ namespace DecodeUtils
                 return;
 
             decoderOutput.ParentDecoder = this;
+            decoderOutput._depth = null;
             _decoderOutputList.Add(decoderOutput);
         }
 
@@ -500,6 +502,7 @@ namespace DecodeUtils
                 return;
 
             decoderOutput.ParentDecoder = null;
+            decoderOutput._depth = null;
             _decoderOutputList.Remove(decoderOutput);
         }
 
@@ -538,9 +541,9 @@ namespace DecodeUtils
              
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                ExceptionsList.Add(ex);
             }
 
         }
@@ -1017,14 +1020,14 @@ namespace DecodeUtils
                     }
                     else
                     {
-                        _decoderMode ^= DecodeUtils.DecStateMng.EDecoderModes.ModeFromInput;
+                        _decoderMode &= ~DecodeUtils.DecStateMng.EDecoderModes.ModeFromInput;
 
                     }
                 }
             }
             else  // No cache data source
             {
-                DecoderMode |= DecodeUtils.DecStateMng.EDecoderModes.ModeFromInput;
+                _decoderMode |= DecodeUtils.DecStateMng.EDecoderModes.ModeFromInput;
             }
 
 
@@ -1285,6 +1288,41 @@ namespace DecodeUtils
             }
         }
 
+        /// <summary>
+        /// Binds only the types that a cache block holds: primitives, strings, enums, arrays and
+        /// generic collections of them, and the types of this library and of the maker's model
+        /// library with their subclasses. Any other type named in a cache file is refused.
+        /// </summary>
+        private sealed class CCacheBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                var type = Type.GetType(typeName + ", " + assemblyName);
+                if (type == null || !IsAllowed(type))
+                {
+                    throw new SerializationException("Type not allowed in a cache file: " + typeName);
+                }
+                return type;
+            }
+
+            private static bool IsAllowed(Type type)
+            {
+                if (type.IsArray)
+                    return IsAllowed(type.GetElementType());
+                if (type.IsGenericType && !type.GetGenericArguments().All(IsAllowed))
+                    return false;
+                if (type.IsPrimitive || type.IsEnum || type == typeof(string) ||
+                    type.Assembly == typeof(object).Assembly && type.Namespace == "System.Collections.Generic")
+                    return true;
+                for (var baseType = type; baseType != null; baseType = baseType.BaseType)
+                {
+                    if (baseType.Assembly == typeof(CDecoder).Assembly || baseType.Assembly == typeof(CSerializableDictionary<,>).Assembly)
+                        return true;
+                }
+                return false;
+            }
+        }
+
         void CacheFilterBlockEvents(CEventBlock blk, double datefrom, double dateTo)
         {
             if (blk == null)
@@ -1374,7 +1412,7 @@ namespace DecodeUtils
 
                 }
 
-                if (EventToOutputStrategy.AtLeastOneCallback == false)
+                if (EventToOutputStrategy == null || EventToOutputStrategy.AtLeastOneCallback == false)
                     return;
 
                 try

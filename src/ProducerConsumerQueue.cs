@@ -93,13 +93,17 @@ namespace DecodeUtils
         public void Cancel()
         {
             // Items already queued carry the old token, so they are completed as canceled instead
-            // of run. Items enqueued afterwards get the fresh token and run normally.
-            _cancellationTokenSource.Cancel();
+            // of run. Items enqueued afterwards get the fresh token and run normally. The lock
+            // keeps EnqueueTask from reading the token of the source being replaced.
+            lock (_sync)
+            {
+                _cancellationTokenSource.Cancel();
 
-            if (_cancellationTokenSource != null)
-                _cancellationTokenSource.Dispose();
+                if (_cancellationTokenSource != null)
+                    _cancellationTokenSource.Dispose();
 
-            _cancellationTokenSource = new CancellationTokenSource();
+                _cancellationTokenSource = new CancellationTokenSource();
+            }
         }
 
 

@@ -98,8 +98,14 @@ namespace DecodeUtils.Events
 
         public override int GetHashCode()
         {
-            int hashCode = base.GetHashCode();
-            hashCode = hashCode * 16777619 ^ this.Status.GetHashCode();
+            // Only what Equals compares, dates aside as they are equal within a precision, so
+            // equal events share a hash code.
+            int hashCode = -2128831035;
+            if (this.DecoderName != null)
+                hashCode = hashCode * 16777619 ^ this.DecoderName.GetHashCode();
+            hashCode = hashCode * 16777619 ^ this.Direction.GetHashCode();
+            if (this.EventType != null && this.EventType.EventType != null)
+                hashCode = hashCode * 16777619 ^ this.EventType.EventType.GetHashCode();
 
             return hashCode;
         }

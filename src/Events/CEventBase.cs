@@ -615,6 +615,10 @@ namespace DecodeUtils.Events
                 index++;
             }
 
+            // Without stars, the pattern has to be the whole data, no more and no less.
+            if (!startStar && !endStar && byteToCompare.Length != nBBytes)
+                isTheSame = false;
+
             if (!isTheSame)
                 return -1;
             return 0;
@@ -731,7 +735,8 @@ namespace DecodeUtils.Events
             hashCode = hashCode * 16777619 ^ this.EventDate.GetHashCode();
             hashCode = hashCode * 16777619 ^ this.EventDateEnd.GetHashCode();
             hashCode = hashCode * 16777619 ^ this.Duration.GetHashCode();
-            hashCode = hashCode * 16777619 ^ this.EventType.GetHashCode();
+            if (this.EventType != null)
+                hashCode = hashCode * 16777619 ^ this.EventType.GetHashCode();
 
             if (this.ValueNode != null)
                 hashCode = hashCode * 16777619 ^ this.ValueNode.GetHashCode();

@@ -36,14 +36,15 @@ namespace DecodeUtils.XML
 
         /// <summary>
         /// Reads the "type" attribute before ReadStartElement, because attributes belong to the
-        /// wrapper element and cannot be read once the reader has moved inside it. If the named
-        /// type cannot be resolved, the object is read as the base CEventNodeStatus.
+        /// wrapper element and cannot be read once the reader has moved inside it. If the type is
+        /// missing, cannot be resolved or is no CEventNodeStatus, the object is read as the base
+        /// CEventNodeStatus.
         /// </summary>
         public void ReadXml(XmlReader reader)
         {
-            Type eventStatusType = Type.GetType(reader.GetAttribute("type"));
+            Type eventStatusType = Type.GetType(reader.GetAttribute("type") ?? string.Empty);
 
-            if (eventStatusType == null)
+            if (eventStatusType == null || !typeof(CEventNodeStatus).IsAssignableFrom(eventStatusType))
             {
                 eventStatusType = typeof (CEventNodeStatus);
             }

@@ -34,13 +34,14 @@ namespace DecodeUtils.XML
 
         /// <summary>
         /// The attribute is read before ReadStartElement moves past the wrapper element. When the
-        /// type cannot be resolved, reading falls back to the base CEventNodeType.
+        /// type is missing, cannot be resolved or is no CEventNodeType, reading falls back to the base
+        /// CEventNodeType.
         /// </summary>
         public void ReadXml(XmlReader reader)
         {
-            Type eventStatusType = Type.GetType(reader.GetAttribute("type"));
+            Type eventStatusType = Type.GetType(reader.GetAttribute("type") ?? string.Empty);
 
-            if (eventStatusType == null)
+            if (eventStatusType == null || !typeof(CEventNodeType).IsAssignableFrom(eventStatusType))
             {
                 eventStatusType = typeof(CEventNodeType);
             }

@@ -35,13 +35,14 @@ namespace DecodeUtils.XML
 
         /// <summary>
         /// Reads "type" while still on the wrapper element, then deserializes the child. When the
-        /// name cannot be resolved, it falls back to the base CEventTimingDetailLinkedObject.
+        /// name is missing, cannot be resolved or is no CEventTimingDetailLinkedObject, it falls back
+        /// to the base CEventTimingDetailLinkedObject.
         /// </summary>
         public void ReadXml(XmlReader reader)
         {
-            Type eventStatusType = Type.GetType(reader.GetAttribute("type"));
+            Type eventStatusType = Type.GetType(reader.GetAttribute("type") ?? string.Empty);
 
-            if (eventStatusType == null)
+            if (eventStatusType == null || !typeof(CEventTimingDetailLinkedObject).IsAssignableFrom(eventStatusType))
             {
                 eventStatusType = typeof(CEventTimingDetailLinkedObject);
             }

@@ -35,13 +35,14 @@ namespace DecodeUtils.XML
 
         /// <summary>
         /// The "type" attribute must be read while the reader is still positioned on the wrapper
-        /// element. An unresolvable type falls back to CEventTiming.
+        /// element. A missing or unresolvable type, or one that is no CEventTiming, falls back to
+        /// CEventTiming.
         /// </summary>
         public void ReadXml(XmlReader reader)
         {
-            Type eventStatusType = Type.GetType(reader.GetAttribute("type"));
+            Type eventStatusType = Type.GetType(reader.GetAttribute("type") ?? string.Empty);
 
-            if (eventStatusType == null)
+            if (eventStatusType == null || !typeof(CEventTiming).IsAssignableFrom(eventStatusType))
             {
                 eventStatusType = typeof(CEventTiming);
             }

@@ -34,13 +34,13 @@ namespace DecodeUtils.XML
 
         /// <summary>
         /// Reads "type" before entering the wrapper element. Falls back to CEventType when the name
-        /// does not resolve.
+        /// is missing, does not resolve or names no CEventType.
         /// </summary>
         public void ReadXml(XmlReader reader)
         {
-            Type eventStatusType = Type.GetType(reader.GetAttribute("type"));
+            Type eventStatusType = Type.GetType(reader.GetAttribute("type") ?? string.Empty);
 
-            if (eventStatusType == null)
+            if (eventStatusType == null || !typeof(CEventType).IsAssignableFrom(eventStatusType))
             {
                 eventStatusType = typeof(CEventType);
             }

@@ -34,14 +34,14 @@ namespace DecodeUtils.XML
         }
 
         /// <summary>
-        /// The attribute is read before ReadStartElement moves inside the wrapper. An unresolved
-        /// name falls back to the base CLinkedObject.
+        /// The attribute is read before ReadStartElement moves inside the wrapper. A missing or
+        /// unresolved name, or one that names no CLinkedObject, falls back to the base CLinkedObject.
         /// </summary>
         public void ReadXml(XmlReader reader)
         {
-            Type eventStatusType = Type.GetType(reader.GetAttribute("type"));
+            Type eventStatusType = Type.GetType(reader.GetAttribute("type") ?? string.Empty);
 
-            if (eventStatusType == null)
+            if (eventStatusType == null || !typeof(CLinkedObject).IsAssignableFrom(eventStatusType))
             {
                 eventStatusType = typeof(CLinkedObject);
             }

@@ -115,5 +115,18 @@ namespace DecodeUtils.Tests
 
             Assert.Equal(EDecoderModes.ModeFromInput | EDecoderModes.ModeToViewer, decoder.DecoderMode);
         }
+
+        [Fact]
+        public void AParentWithoutCacheKeepsTheModeItsChildFound()
+        {
+            var root = Tree(EDecoderModes.ModeFromInput | EDecoderModes.ModeToOutput, out var child);
+            child.DecoderMode = EDecoderModes.ModeFromCache | EDecoderModes.ModeToViewer;
+            root.SetCacheManager(_container);
+            _container.GetFileStream("Root__Child").Dispose();
+
+            root.CheckModes();
+
+            Assert.Equal(EDecoderModes.ModeFromCache | EDecoderModes.ModeToViewer, child.DecoderMode);
+        }
     }
 }

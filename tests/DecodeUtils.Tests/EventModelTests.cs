@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using DecodeUtils.Enums;
 using DecodeUtils.Events;
@@ -38,9 +39,11 @@ namespace DecodeUtils.Tests
             // The search starts again after a partial match.
             Assert.Equal(0, Frames.Frame(ESender.PCD_A, "1193937022").CompareBytes("*9370*", null, true));
             Assert.Equal(0, Frames.Frame(ESender.PCD_A, "AAAABB").CompareBytes("*AABB*", "FFFF", true));
-            // Without the CRC only the first three bytes are compared.
-            Assert.Equal(0, frame.CompareBytes("010203FFFF", null, false));
-            Assert.Equal(-1, frame.CompareBytes("010203FFFF", null, true));
+            // Without the CRC the data is the first three bytes; with it, the whole frame.
+            Assert.Equal(0, frame.CompareBytes("010203", null, false));
+            Assert.Equal(-1, frame.CompareBytes("010203", null, true));
+            // Without stars the pattern has to be the whole data, no more and no less.
+            Assert.Equal(-1, frame.CompareBytes("010203040506", null, true));
         }
 
         [Fact]
@@ -100,6 +103,8 @@ namespace DecodeUtils.Tests
             Assert.NotEqual(frame, Frames.Frame(ESender.PCD_A, "26", 11));
             Assert.NotEqual(frame, Frames.Frame(ESender.PICC_A, "26", 10));
             Assert.NotEqual(frame, new CEvent(new CEventType(CEventType.EEventTypeBase.RESET)) { Direction = ESender.PCD_A, EventDate = 10 });
+            Assert.True(new HashSet<CEventBase> { frame }.Contains(new CEvent(Frames.Frame(ESender.PCD_A, "52", 10)) { Status = EErrorCode.InvalidCRC }));
+            Assert.Null(Record.Exception(() => new CEventBase().GetHashCode()));
 
             frame.ValueNode.Value = "REQA";
             var timing = new CTestTiming();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Text;
 using System.Xml;
 using DecodeUtils.Enums;
@@ -110,6 +111,18 @@ namespace DecodeUtils.Tests
         }
 
         [Fact]
+        public void AWrapperTypeThatIsNoSubtypeOfItsBaseIsReadAsTheBase()
+        {
+            var serializer = new XmlSerializer<CEvent>();
+            var text = new StringWriter();
+            serializer.Serialize(text, FullEvent());
+
+            var document = text.ToString().Replace(typeof(CEventType).AssemblyQualifiedName, typeof(CEventNodeStatus).AssemblyQualifiedName);
+
+            Assert.True(serializer.Deserialize(new StringReader(document)).EventType.IsType(CEventType.EEventTypeBase.CARD_MUTE));
+        }
+
+        [Fact]
         public void XmlWithADoctypeIsRefused()
         {
             var document = "<!DOCTYPE CEvent []><CEvent/>";
@@ -136,6 +149,12 @@ namespace DecodeUtils.Tests
             var copiedEvent = Assert.IsType<CEvent>(Assert.Single(copy.EventList));
             AssertSameEvent(source, copiedEvent);
             Assert.Equal((ELogType)3, copiedEvent.EventTiming.TimingsDetails["fdt"].TimingDetailLinkedObject.AssociatedType);
+
+            // A cache record of a type that no cache block holds is refused.
+            var other = new MemoryStream();
+            decoder.SerializeCompress(other, new System.Collections.ArrayList { 1 });
+            other.Position = 0;
+            Assert.Throws<SerializationException>(() => decoder.DeserializeCompress(other));
         }
 
         [Fact]

@@ -205,6 +205,7 @@ namespace DecodeUtils.Tests
             Assert.Equal("DEU", Iso3166CountryCode.GetCountryFromNumericCode("276").ThreeLettersCode);
             Assert.Equal("AU", Iso3166CountryCode.GetCountryFromNumericCode("036").TwoLettersCode);
             Assert.Equal("Peru", Iso3166CountryCode.GetCountryFromNumericCode("604").CountryName);
+            Assert.All(new[] { "060", "218", "440", "548", "570", "643" }, code => Assert.Matches("^[A-Z]{2}[A-Z]{3}$", Iso3166CountryCode.GetCountryFromNumericCode(code).TwoLettersCode + Iso3166CountryCode.GetCountryFromNumericCode(code).ThreeLettersCode));
             Assert.Null(Iso3166CountryCode.GetCountryFromNumericCode("4"));
             Assert.Null(Iso3166CountryCode.GetCountryFromNumericCode(" "));
             Assert.Equal("EUR", Iso4217CurrencyCode.GetCurrencyFromNumericCode("978").LetterCode);

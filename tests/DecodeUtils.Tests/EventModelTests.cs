@@ -103,7 +103,7 @@ namespace DecodeUtils.Tests
             Assert.NotEqual(frame, Frames.Frame(ESender.PCD_A, "26", 11));
             Assert.NotEqual(frame, Frames.Frame(ESender.PICC_A, "26", 10));
             Assert.NotEqual(frame, new CEvent(new CEventType(CEventType.EEventTypeBase.RESET)) { Direction = ESender.PCD_A, EventDate = 10 });
-            Assert.True(new HashSet<CEventBase> { frame }.Contains(new CEvent(Frames.Frame(ESender.PCD_A, "52", 10)) { Status = EErrorCode.InvalidCRC }));
+            Assert.Contains(new CEvent(Frames.Frame(ESender.PCD_A, "52", 10)) { Status = EErrorCode.InvalidCRC }, new HashSet<CEventBase> { frame });
             Assert.Null(Record.Exception(() => new CEventBase().GetHashCode()));
 
             frame.ValueNode.Value = "REQA";

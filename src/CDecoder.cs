@@ -20,7 +20,7 @@ namespace DecodeUtils
         private readonly BinaryFormatter _cacheFormatter = new BinaryFormatter { Binder = new CCacheBinder() };
         private readonly List<CDecoder> _decoderOutputList;
         private bool _continuousFlow;
-        private DecodeUtils.DecStateMng.EDecoderModes _decoderMode = DecodeUtils.DecStateMng.EDecoderModes.ModeFromInput | DecodeUtils.DecStateMng.EDecoderModes.ModeToOutput | DecodeUtils.DecStateMng.EDecoderModes.ModeToViewer;
+        private EDecoderModes _decoderMode = EDecoderModes.ModeFromInput | EDecoderModes.ModeToOutput | EDecoderModes.ModeToViewer;
 
 
         protected CDecoder()
@@ -172,7 +172,7 @@ namespace DecodeUtils
             set;
         }
 
-        public DecodeUtils.Enums.EProtocol DecoderProtocol
+        public EProtocol DecoderProtocol
         {
             get;
             set;
@@ -260,7 +260,7 @@ namespace DecodeUtils
 
         public bool IsAborted { get; private set; }
 
-        public DecodeUtils.Enums.EDecoderState DecoderState
+        public EDecoderState DecoderState
         {
             get
             {
@@ -331,7 +331,7 @@ namespace DecodeUtils
         //Used by the MPLOG decoder
         public bool IsContinousFlowActive { get; set; }
 
-        private string _currentMachineIdenditifer;
+        private string _currentMachineIdentifier;
 
 
         #endregion
@@ -524,16 +524,15 @@ namespace DecodeUtils
 
                 foreach (var decoder in ChildrenNodes.Where(d => d.CanDecode(ceventBlock)))
                 {
-                    var decoder1 = decoder;
                     this.ProducerConsumerQueue.EnqueueTask(() =>
                        {
 
-                           if (decoder1.DecoderState == EDecoderState.NOT_STARTED)
+                           if (decoder.DecoderState == EDecoderState.NOT_STARTED)
                            {
-                               decoder1.DecoderState = EDecoderState.STARTED;
+                               decoder.DecoderState = EDecoderState.STARTED;
                            }
 
-                           decoder1.ReceiveEvent(ceventBlock);
+                           decoder.ReceiveEvent(ceventBlock);
 
                        });
                 }
@@ -685,9 +684,9 @@ namespace DecodeUtils
             {
                 if (ceventBlock == null) return;
 
-                if (string.IsNullOrEmpty(_currentMachineIdenditifer))
+                if (string.IsNullOrEmpty(_currentMachineIdentifier))
                 {
-                    _currentMachineIdenditifer = ceventBlock.MachineIdentifier;
+                    _currentMachineIdentifier = ceventBlock.MachineIdentifier;
                 }
 
 
@@ -717,7 +716,7 @@ namespace DecodeUtils
                     EndDecoding();
                     if (_hasSentEndToChild)
                     {
-                        var endblock = CEventBlock.CreateLastBlock(DecoderName, _currentMachineIdenditifer);
+                        var endblock = CEventBlock.CreateLastBlock(DecoderName, _currentMachineIdentifier);
                         this.ProducerConsumerQueue.EnqueueTask(() => ReceiveEvent(endblock));
                     }
                 }
@@ -736,7 +735,7 @@ namespace DecodeUtils
                     {
                         _endBlockSent = true;
                         EventToOutputStrategy.OnDecodedEvent(CEventBlock.CreateLastBlock(DecoderName,
-                                                                                         _currentMachineIdenditifer),
+                                                                                         _currentMachineIdentifier),
                                                              this);
                     }
 
@@ -797,15 +796,14 @@ namespace DecodeUtils
             {
                 foreach (var cDecoder in ChildrenNodes)
                 {
-                    var cDecoderl = cDecoder;
-                    this.ProducerConsumerQueue.EnqueueTask(() => cDecoderl.ReceiveEvent(CEventBlock.CreateLastBlock(cDecoderl.DecoderName, _currentMachineIdenditifer)));
+                    this.ProducerConsumerQueue.EnqueueTask(() => cDecoder.ReceiveEvent(CEventBlock.CreateLastBlock(cDecoder.DecoderName, _currentMachineIdentifier)));
                 }
                 _hasSentEndToChild = true;
             }
             else
             {
                 DecoderState = EDecoderState.FINISHED;
-                var endBlock = CEventBlock.CreateLastBlock(DecoderName, _currentMachineIdenditifer);
+                var endBlock = CEventBlock.CreateLastBlock(DecoderName, _currentMachineIdentifier);
                 this.ProducerConsumerQueue.EnqueueTask(() => ReceiveEvent(endBlock));
             }
         }
@@ -897,7 +895,7 @@ namespace DecodeUtils
                 }
             }
 
-            Decode(CEventBlock.CreateLastBlock(null, _currentMachineIdenditifer));
+            Decode(CEventBlock.CreateLastBlock(null, _currentMachineIdentifier));
         }
 
         /// <summary>
@@ -922,12 +920,12 @@ namespace DecodeUtils
 
 
         #region decode event / block
-        public bool CanDecode(CEventBlock evenBlock)
+        public bool CanDecode(CEventBlock eventBlock)
         {
             return
-                evenBlock.BlockType == EDecoderType.UNKNOWN ||
+                eventBlock.BlockType == EDecoderType.UNKNOWN ||
                 DecoderType == EDecoderType.UNKNOWN ||
-                DecoderType == evenBlock.BlockType;
+                DecoderType == eventBlock.BlockType;
         }
 
         #endregion
@@ -967,7 +965,7 @@ namespace DecodeUtils
             set { _cacheSaveMode = value; }
         }
 
-        public DecodeUtils.DecStateMng.EDecoderModes DecoderMode
+        public EDecoderModes DecoderMode
         {
             get
             {
@@ -1005,29 +1003,29 @@ namespace DecodeUtils
 
 
             // check incoming modes
-            if (DecoderMode.HasFlag(DecodeUtils.DecStateMng.EDecoderModes.ModeFromCache) == true) // Cache data source
+            if (DecoderMode.HasFlag(EDecoderModes.ModeFromCache) == true) // Cache data source
             {
                 string cacheContainerKey = GetCacheContainerKey();
                 bool cacheContainerAvailable = CacheContainerManager != null && CacheContainerManager.ContainsKey(cacheContainerKey);
                 if (cacheContainerAvailable == false)
                 {
-                    _decoderMode -= DecodeUtils.DecStateMng.EDecoderModes.ModeFromCache; // No cache defined for this decoder
+                    _decoderMode -= EDecoderModes.ModeFromCache; // No cache defined for this decoder
 
                     if(EventToOutputStrategy != null && EventToOutputStrategy.AtLeastOneCallback)
                     {
-                        _decoderMode |= DecodeUtils.DecStateMng.EDecoderModes.ModeFromInput;
+                        _decoderMode |= EDecoderModes.ModeFromInput;
 
                     }
                     else
                     {
-                        _decoderMode &= ~DecodeUtils.DecStateMng.EDecoderModes.ModeFromInput;
+                        _decoderMode &= ~EDecoderModes.ModeFromInput;
 
                     }
                 }
             }
             else  // No cache data source
             {
-                _decoderMode |= DecodeUtils.DecStateMng.EDecoderModes.ModeFromInput;
+                _decoderMode |= EDecoderModes.ModeFromInput;
             }
 
 
@@ -1035,41 +1033,40 @@ namespace DecodeUtils
             if (_decoderOutputList != null)
             {
 
-                if (_decoderOutputList.Any(t => ((int)t.DecoderMode & (int)DecodeUtils.DecStateMng.EDecoderModes.ModeFromInput) != 0))
+                if (_decoderOutputList.Any(t => (t.DecoderMode & EDecoderModes.ModeFromInput) != 0))
                 {
-                    _decoderMode |= DecodeUtils.DecStateMng.EDecoderModes.ModeToOutput;
+                    _decoderMode |= EDecoderModes.ModeToOutput;
                 }
 
             }
 
             // check exceptions inside modes
-            if (_decoderMode.HasFlag(DecodeUtils.DecStateMng.EDecoderModes.ModeFromCache) == true)
+            if (_decoderMode.HasFlag(EDecoderModes.ModeFromCache) == true)
             {
                 // This configuration is not supported.
-                _decoderMode &= ~DecodeUtils.DecStateMng.EDecoderModes.ModeToCache;
+                _decoderMode &= ~EDecoderModes.ModeToCache;
             }
 
-            if (!_decoderMode.HasFlag(DecodeUtils.DecStateMng.EDecoderModes.ModeToCache))
+            if (!_decoderMode.HasFlag(EDecoderModes.ModeToCache))
             {
                 return;
             }
 
-            string cacheContainerKey1;
             if (FromPercent.Equals(0f))
             {
                 if (ToPercent.Equals(100f))
                 {
                     // check if cache file exists
-                    cacheContainerKey1 = GetCacheContainerKey();
+                    string cacheContainerKey = GetCacheContainerKey();
                     if (CacheContainerManager != null)
                     {
-                        CacheContainerManager.GetFileStream(cacheContainerKey1);// create        
+                        CacheContainerManager.GetFileStream(cacheContainerKey);// create        
                     }
                     return;
                 }
 
             }
-            _decoderMode ^= DecodeUtils.DecStateMng.EDecoderModes.ModeToCache;
+            _decoderMode ^= EDecoderModes.ModeToCache;
         }
 
 
@@ -1084,8 +1081,8 @@ namespace DecodeUtils
         private bool _isDisposed;
         private double _cacheDateFrom;
         private double _cacheDateTo;
-        private double _evtDateMin = System.Double.MaxValue;
-        private double _evtDateMax = System.Double.MinValue;
+        private double _evtDateMin = double.MaxValue;
+        private double _evtDateMax = double.MinValue;
         private List<long> _lstBlockPositions = new List<long>();
         private List<double> _lstBlockDates = new List<double>();
         public string CacheFileName
@@ -1109,8 +1106,8 @@ namespace DecodeUtils
             CacheFileName = MPCacheUtils.CacheFactory.MPCacheFactory.ContainerNameFromMplogName(fName);
             _lstBlockPositions = new List<long>();
             _lstBlockDates = new List<double>();
-            _evtDateMin = System.Double.MaxValue;
-            _evtDateMax = System.Double.MinValue;
+            _evtDateMin = double.MaxValue;
+            _evtDateMax = double.MinValue;
     
 
             foreach (var dec in _decoderOutputList)
@@ -1128,8 +1125,8 @@ namespace DecodeUtils
         {
             try
             {
-                if ((DecoderMode & DecodeUtils.DecStateMng.EDecoderModes.ModeFromCache) != 0
-                    && ((DecoderMode & (DecodeUtils.DecStateMng.EDecoderModes.ModeToOutput | DecodeUtils.DecStateMng.EDecoderModes.ModeToViewer)) != 0)
+                if ((DecoderMode & EDecoderModes.ModeFromCache) != 0
+                    && ((DecoderMode & (EDecoderModes.ModeToOutput | EDecoderModes.ModeToViewer)) != 0)
                       )
                 {
                     switch (CacheType)
@@ -1166,7 +1163,7 @@ namespace DecodeUtils
         {
             if (EventToOutputStrategy == null || !EventToOutputStrategy.AtLeastOneCallback)
             {
-                if (!DecoderMode.HasFlag(DecodeUtils.DecStateMng.EDecoderModes.ModeToOutput))
+                if (!DecoderMode.HasFlag(EDecoderModes.ModeToOutput))
                     return;
             }
 
@@ -1231,13 +1228,13 @@ namespace DecodeUtils
 
                                 // Header event
                                 if (ceventBlock.EventList != null && ceventBlock.EventList.Count > 0 && ceventBlock.EventList[0].ValueNode != null
-                                    && ceventBlock.EventList[0].ValueNode.Value == "Header Event")
+                                    && ceventBlock.EventList[0].ValueNode.Value == CEvent.HEADER_EVENT)
                                 {
                                     // (MPSDATA/MPLOG phase reading)
                                     SetHeader(ceventBlock.EventList[0]);
                                 }
 
-                                if ((DecoderMode & DecodeUtils.DecStateMng.EDecoderModes.ModeToOutput) != 0)
+                                if ((DecoderMode & EDecoderModes.ModeToOutput) != 0)
                                 {
                                     SendToOutputs(ceventBlock);
                                 }
@@ -1354,7 +1351,7 @@ namespace DecodeUtils
             long lFBlock = stream.Position;
 
             stream.Position = stream.Length - 8;
-            long lIndexSize = MPCacheUtils.SerUtils.CacheSerialUtils.CacheReadLong(stream);
+            long lIndexSize = CacheSerialUtils.CacheReadLong(stream);
 
             stream.Position = stream.Length - 8 - lIndexSize;
 
@@ -1375,7 +1372,7 @@ namespace DecodeUtils
 
             CEventBlock blk = data as CEventBlock;
 
-            if ((DecoderMode & DecodeUtils.DecStateMng.EDecoderModes.ModeToCache) != 0 && _cacheFileName.Length > 0)
+            if ((DecoderMode & EDecoderModes.ModeToCache) != 0 && _cacheFileName.Length > 0)
             {
                 if (_cacheFileStream == null)
                 {
@@ -1403,7 +1400,7 @@ namespace DecodeUtils
                     // Gets date from EventList 
                     if (blk.EventList != null && blk.EventList.Count > 0)
                     {
-                        blkDate = blk.EventList[(0)].EventDate;
+                        blkDate = blk.EventList[0].EventDate;
                     }
 
                     // Saves date and position

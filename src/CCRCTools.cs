@@ -149,7 +149,7 @@ namespace DecodeUtils
                 data = data.Reverse().ToArray();
             }
 
-            var crc16 = new CCRCTools.CCRC16();
+            var crc16 = new CCRC16();
             crc16.SetRemainder((ushort)remainderStartValue);
 
             for (int i = 0; i < data.Length; i++)
@@ -168,7 +168,7 @@ namespace DecodeUtils
         /// <param name="crcPolynomial"> </param>
         /// <param name="invertBits"> </param>
         /// <returns> </returns>
-        private static CCRCTools.CCRC16 OneByteCRC16_USB20(CCRC16 crc16, byte theByte, uint crcPolynomial, bool invertBits)
+        private static CCRC16 OneByteCRC16_USB20(CCRC16 crc16, byte theByte, uint crcPolynomial, bool invertBits)
         {
             if (invertBits)
             {
@@ -211,7 +211,7 @@ namespace DecodeUtils
                 data = data.Reverse().ToArray();
             }
 
-            var crc16 = new CCRCTools.CCRC16();
+            var crc16 = new CCRC16();
             crc16.SetRemainder((ushort)remainderStartValue);
 
             for (int i = 0; i < data.Length; i++)
@@ -260,7 +260,7 @@ namespace DecodeUtils
             }
 
             // Event data is too short to include the CRC - there's missing data
-            if (myEvent.NBBytes - nbBytesAlreadyRead < 2)
+            if (myEvent.NBBytes - nbBytesAlreadyRead < NbBytesCrc)
             {
                 // Create a pseudo-node for the CRC
                 crcNode = myEvent.ValueNode.AddChild(title + ": (Incomplete)", new CEventNodeType(CEventNodeType.EEventNodeTypeBase.CRC), 0);
@@ -283,17 +283,17 @@ namespace DecodeUtils
             else
             {
                 // Get data part for CRC computation
-                var nbDataBytes = myEvent.NBBytes - 2 - startCrc;
+                var nbDataBytes = myEvent.NBBytes - NbBytesCrc - startCrc;
                 
                 // When the data slice is empty or negative, no node is added and the method still
                 // returns true.
                 if (nbDataBytes > 0)
                 {
-                    var data = new byte[myEvent.NBBytes - 2 - startCrc];
-                    Buffer.BlockCopy(myEvent.ValueBytes, startCrc, data, 0, myEvent.NBBytes - 2 - startCrc);
+                    var data = new byte[nbDataBytes];
+                    Buffer.BlockCopy(myEvent.ValueBytes, startCrc, data, 0, nbDataBytes);
 
                     // Get CRC from event
-                    var crcFirstByte = string.Format("{0:X2}", myEvent.ValueBytes[myEvent.NBBytes - 2]);
+                    var crcFirstByte = string.Format("{0:X2}", myEvent.ValueBytes[myEvent.NBBytes - NbBytesCrc]);
                     var crcSecondByte = string.Format("{0:X2}", myEvent.ValueBytes[myEvent.NBBytes - 1]);
 
                     // Compute valid CRC with data
@@ -368,17 +368,17 @@ namespace DecodeUtils
 
             switch (crcType)
             {
-                case 1:
+                case (int)ECrcType.CrcTypeA:
                     crc = 0x6363;
                     // Start value for ISO/IEC 14443/A and 15693
                     break;
 
-                case 2:
+                case (int)ECrcType.CrcTypeB:
                     crc = 0xFFFF;
                     // Start value for ISO/IEC 14443/B
                     break;
 
-                case 3:
+                case (int)ECrcType.CrcTypeF:
                     crc = 0x0000;
                     // Start value for JIS (Japanese IC Card or FeliCa) X 6319-4 This preset value and 16  bits default polynomial UPDCRC are part of the standard JIS: 6.3.2 C2 error detection code
                     break;
@@ -391,7 +391,7 @@ namespace DecodeUtils
             {
                 // Types A and B use the byte-wise reflected CRC and send the low byte first. Type
                 // B also inverts the final value.
-                if (crcType == 1 || crcType == 2)
+                if (crcType == (int)ECrcType.CrcTypeA || crcType == (int)ECrcType.CrcTypeB)
                 {
                     byte chBlock;
 
@@ -408,7 +408,7 @@ namespace DecodeUtils
                     // Do the crc until no bytes
                     while (--length > 0);
 
-                    if (crcType == 2)
+                    if (crcType == (int)ECrcType.CrcTypeB)
                     {
                         crc = (ushort)~crc;
                     }

@@ -151,14 +151,14 @@ namespace DecodeUtils
                 return;
             }
 
-            foreach (var cc in this._onDecodedEvents)
+            foreach (var handler in this._onDecodedEvents)
             {
                 // A handler runs only if its show flag is set and the decoder is in viewer mode.
                 // The mode is read again for each event.
-                if (cc.Value && (decoder.DecoderMode & EDecoderModes.ModeToViewer) != 0)
+                if (handler.Value && (decoder.DecoderMode & EDecoderModes.ModeToViewer) != 0)
                 {
                     // The strategy, not the decoder, is passed as the sender.
-                    cc.Key(this, ceventBlock);
+                    handler.Key(this, ceventBlock);
                 }
             }
         }

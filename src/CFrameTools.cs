@@ -187,9 +187,9 @@ namespace DecodeUtils
                 endOffset = myEvent.NBBytes - 1;
             if (startOffset > endOffset)
             {
-                var num = endOffset;
+                var tmp = endOffset;
                 endOffset = startOffset;
-                startOffset = num;
+                startOffset = tmp;
             }
             // The "Invalid Bytes" node is added under ValueNode and flagged FRAME_TOO_LONG.
             var valueNode = myEvent.ValueNode.AddChild("Invalid Bytes", 0);

@@ -121,14 +121,14 @@ namespace DecodeUtils
                     break;
 
                 case ETriggerCondition.Error:
-                    string s = eventBase.GetEventStatusLabel();
-                    if (!string.IsNullOrEmpty(s))
+                    string statusLabel = eventBase.GetEventStatusLabel();
+                    if (!string.IsNullOrEmpty(statusLabel))
                     {
                         // Every status label containing any listed error text is flagged;
                         // TriggerFound is neither read nor set here.
-                        foreach (var f in errorTrigger)
+                        foreach (var error in errorTrigger)
                         {
-                            if (s.Contains(f))
+                            if (statusLabel.Contains(error))
                             {
                                 ev.IsTrigger = true;
                             }

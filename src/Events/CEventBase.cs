@@ -332,9 +332,9 @@ namespace DecodeUtils.Events
 
             if ((offset + nbBytes) >= this.ValueBytes.Length)
             {
-                var tmpctr1 = new byte[offset + nbBytes];
-                Buffer.BlockCopy(this.ValueBytes, 0, tmpctr1, 0, this.NBBytes);
-                this.ValueBytes = tmpctr1;
+                var newValueBytes = new byte[offset + nbBytes];
+                Buffer.BlockCopy(this.ValueBytes, 0, newValueBytes, 0, this.NBBytes);
+                this.ValueBytes = newValueBytes;
             }
 
             Buffer.BlockCopy(data, 0, this.ValueBytes, offset, nbBytes);
@@ -529,7 +529,7 @@ namespace DecodeUtils.Events
             int j = 0;
             int cpt = 0;
             if (!crcPresent && HasCRC)
-                nBBytes = nBBytes - 2;
+                nBBytes = nBBytes - CCRCTools.NbBytesCrc;
 
             if ((nBBytes) > 1)
             {

@@ -77,13 +77,13 @@ namespace DecodeUtils.Events.MPMLite
                 string value = string.Empty;
                 // Child values are joined with single spaces; the check on the accumulated text
                 // keeps a space off the front.
-                foreach (CEventNode bit in crcValueNode.Nodes)
+                foreach (CEventNode byteNode in crcValueNode.Nodes)
                 {
                     if (value != string.Empty)
                     {
                         value += " ";
                     }
-                    value += bit.Value;
+                    value += byteNode.Value;
                 }
 
                 DetailedInformation crcInformation = new DetailedInformation()

@@ -50,12 +50,12 @@ namespace DecodeUtils.Events
         protected override void CopyFieldBase(CEventBase evt)
         {
             // An argument of any other type is ignored entirely, and the base copy is not called.
-            CMPLogEvent cDeviceDataApplicationPduEvent = evt as CMPLogEvent;
-            if (cDeviceDataApplicationPduEvent == null)
+            CMPLogEvent mplogEvent = evt as CMPLogEvent;
+            if (mplogEvent == null)
             {
                 return;
             }
-            base.CopyFieldBase(cDeviceDataApplicationPduEvent);
+            base.CopyFieldBase(mplogEvent);
         }
 
         /// <summary>

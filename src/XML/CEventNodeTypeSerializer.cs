@@ -39,16 +39,16 @@ namespace DecodeUtils.XML
         /// </summary>
         public void ReadXml(XmlReader reader)
         {
-            Type eventStatusType = Type.GetType(reader.GetAttribute("type") ?? string.Empty);
+            Type wrappedType = Type.GetType(reader.GetAttribute("type") ?? string.Empty);
 
-            if (eventStatusType == null || !typeof(CEventNodeType).IsAssignableFrom(eventStatusType))
+            if (wrappedType == null || !typeof(CEventNodeType).IsAssignableFrom(wrappedType))
             {
-                eventStatusType = typeof(CEventNodeType);
+                wrappedType = typeof(CEventNodeType);
             }
 
             reader.ReadStartElement();
 
-            XmlSerializer serializer = new XmlSerializer(eventStatusType);
+            XmlSerializer serializer = new XmlSerializer(wrappedType);
             m_eventNodeType = (CEventNodeType)serializer.Deserialize(reader);
 
             reader.ReadEndElement();

@@ -40,16 +40,16 @@ namespace DecodeUtils.XML
         /// </summary>
         public void ReadXml(XmlReader reader)
         {
-            Type eventStatusType = Type.GetType(reader.GetAttribute("type") ?? string.Empty);
+            Type wrappedType = Type.GetType(reader.GetAttribute("type") ?? string.Empty);
 
-            if (eventStatusType == null || !typeof(CEventTimingDetailLinkedObject).IsAssignableFrom(eventStatusType))
+            if (wrappedType == null || !typeof(CEventTimingDetailLinkedObject).IsAssignableFrom(wrappedType))
             {
-                eventStatusType = typeof(CEventTimingDetailLinkedObject);
+                wrappedType = typeof(CEventTimingDetailLinkedObject);
             }
 
             reader.ReadStartElement();
 
-            XmlSerializer serializer = new XmlSerializer(eventStatusType);
+            XmlSerializer serializer = new XmlSerializer(wrappedType);
             m_linkedObject = (CEventTimingDetailLinkedObject)serializer.Deserialize(reader);
 
             reader.ReadEndElement();

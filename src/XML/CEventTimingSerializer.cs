@@ -40,16 +40,16 @@ namespace DecodeUtils.XML
         /// </summary>
         public void ReadXml(XmlReader reader)
         {
-            Type eventStatusType = Type.GetType(reader.GetAttribute("type") ?? string.Empty);
+            Type wrappedType = Type.GetType(reader.GetAttribute("type") ?? string.Empty);
 
-            if (eventStatusType == null || !typeof(CEventTiming).IsAssignableFrom(eventStatusType))
+            if (wrappedType == null || !typeof(CEventTiming).IsAssignableFrom(wrappedType))
             {
-                eventStatusType = typeof(CEventTiming);
+                wrappedType = typeof(CEventTiming);
             }
 
             reader.ReadStartElement();
 
-            XmlSerializer serializer = new XmlSerializer(eventStatusType);
+            XmlSerializer serializer = new XmlSerializer(wrappedType);
             m_eventTiming = (CEventTiming)serializer.Deserialize(reader);
 
             reader.ReadEndElement();

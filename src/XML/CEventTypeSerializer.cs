@@ -38,16 +38,16 @@ namespace DecodeUtils.XML
         /// </summary>
         public void ReadXml(XmlReader reader)
         {
-            Type eventStatusType = Type.GetType(reader.GetAttribute("type") ?? string.Empty);
+            Type wrappedType = Type.GetType(reader.GetAttribute("type") ?? string.Empty);
 
-            if (eventStatusType == null || !typeof(CEventType).IsAssignableFrom(eventStatusType))
+            if (wrappedType == null || !typeof(CEventType).IsAssignableFrom(wrappedType))
             {
-                eventStatusType = typeof(CEventType);
+                wrappedType = typeof(CEventType);
             }
 
             reader.ReadStartElement();
 
-            XmlSerializer serializer = new XmlSerializer(eventStatusType);
+            XmlSerializer serializer = new XmlSerializer(wrappedType);
             m_eventType = (CEventType)serializer.Deserialize(reader);
 
             reader.ReadEndElement();

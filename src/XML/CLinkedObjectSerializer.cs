@@ -39,16 +39,16 @@ namespace DecodeUtils.XML
         /// </summary>
         public void ReadXml(XmlReader reader)
         {
-            Type eventStatusType = Type.GetType(reader.GetAttribute("type") ?? string.Empty);
+            Type wrappedType = Type.GetType(reader.GetAttribute("type") ?? string.Empty);
 
-            if (eventStatusType == null || !typeof(CLinkedObject).IsAssignableFrom(eventStatusType))
+            if (wrappedType == null || !typeof(CLinkedObject).IsAssignableFrom(wrappedType))
             {
-                eventStatusType = typeof(CLinkedObject);
+                wrappedType = typeof(CLinkedObject);
             }
 
             reader.ReadStartElement();
 
-            XmlSerializer serializer = new XmlSerializer(eventStatusType);
+            XmlSerializer serializer = new XmlSerializer(wrappedType);
             m_linkedObject = (CLinkedObject)serializer.Deserialize(reader);
 
             reader.ReadEndElement();

@@ -16,7 +16,7 @@ namespace DecodeUtils
             byte mask = 0;
 
             // loop to shift for a maximum 8 bits
-            for (mask = 0x80; Convert.ToInt32(mask) > 0; mask = (byte)(mask >> 1))
+            for (mask = 0x80; mask > 0; mask = (byte)(mask >> 1))
             {
                 //No madatory but shift it to right
                 outByte = (byte)(outByte >> 1);

@@ -236,7 +236,7 @@ namespace DecodeUtils.Enums
 				case ESender.HCR_SE:
 				case ESender.SPI_SLAVE:
 				case ESender.PowerReceiver:
-					return 1;
+					return PiccIndex;
 
 				case ESender.IFD:
 				case ESender.CLF:
@@ -255,7 +255,7 @@ namespace DecodeUtils.Enums
 				// 0, so the result is always 0 or 1.
 				case ESender.Unknown:
 				default:
-					return 0;
+					return PcdIndex;
 			}
 		}
 

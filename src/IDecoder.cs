@@ -15,6 +15,6 @@ namespace DecodeUtils
         /// Tells whether Decode applies to the given block, which lets a caller choose a decoder
         /// before calling Decode.
         /// </summary>
-        bool CanDecode(CEventBlock evenBlock);
+        bool CanDecode(CEventBlock eventBlock);
     }
 }
